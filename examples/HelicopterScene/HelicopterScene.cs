@@ -111,16 +111,9 @@ public static class HelicopterScene
 				Console.WriteLine($"t={Time.time:0.00} height={heli.transform.position.y:0.00} altitude={fly.altitude:0.00} speed={fly.speed:0.0} power={fly.aerodynamicForce:0.000} fuel={fly.fuel:0.00}"
 					+ $" info='{GameObject.Find("textMessageInfo")?.GetComponent<TextMesh>().text}' alarm={(GameObject.Find("_alarm").audio.isPlaying ? "on" : "off")} camera={string.Join(",", cameras)}");
 				Host.Log.ForEach(l => Console.WriteLine("  " + l));
-				var quit = Host.Log.Contains("Quit");
-				var reload = Host.Log.Contains("LoadLevel 0");
-				Host.Log.Clear();
-				if (quit)
+				if (Host.Log.Contains("Quit"))
 					return;
-				if (reload)
-				{
-					heli = build(args);
-					Console.WriteLine("level reloaded");
-				}
+				Host.Log.Clear();
 			}
 			else Console.WriteLine("commands: press KEY, release KEY, run N, touch NAME, untouch NAME, click X Y, screen");
 		}

@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
+using N = System.Numerics;
 
 namespace UnityEngine
 {
@@ -14,10 +15,8 @@ namespace UnityEngine
 	{
 		internal static List<GameObject> scene = new();
 		internal static HashSet<string> held = new(), down = new(), up = new();
-		internal static List<(GameObject g, float at)> doomed = new();
 		static List<(MonoBehaviour b, IEnumerator e, float at)> routines = new();
 		static HashSet<MonoBehaviour> started = new();
-		static Dictionary<(Type, string), MethodInfo> methods = new();
 		static float clickX = -1, clickY;
 		public static List<string> Log = new();
 		public static List<(string kind, string text, Rect rect)> Drawn = new();
@@ -29,7 +28,7 @@ namespace UnityEngine
 		public static GameObject Prefab(string name) { var g = new GameObject(name); scene.Remove(g); return g; }
 		public static void Reset()
 		{
-			scene.Clear(); held.Clear(); down.Clear(); up.Clear(); doomed.Clear(); routines.Clear(); started.Clear(); Log.Clear(); PlayerPrefs.floats.Clear();
+			scene.Clear(); held.Clear(); down.Clear(); up.Clear(); routines.Clear(); started.Clear(); Log.Clear(); PlayerPrefs.floats.Clear();
 			Time.time = 0;
 			clickX = -1;
 		}
@@ -38,7 +37,6 @@ namespace UnityEngine
 		{
 			for (; n > 0; n--)
 			{
-				Time.time += Time.deltaTime;
 				each("Start", b => started.Add(b));
 				var bodies = scene.Where(g => g.active).Select(g => g.GetComponent<Rigidbody>()).Where(r => r != null).ToList();
 				bodies.ForEach(r => r.torque = Vector3.zero);
@@ -54,14 +52,9 @@ namespace UnityEngine
 				Drawn.Clear();
 				each("OnGUI");
 				clickX = -1;
-				foreach (var d in doomed.Where(d => d.at <= Time.time).ToList())
-				{
-					doomed.Remove(d);
-					d.g.destroyed = true;
-					scene.Remove(d.g);
-				}
 				down.Clear();
 				up.Clear();
+				Time.time += Time.deltaTime;
 			}
 		}
 
@@ -72,8 +65,7 @@ namespace UnityEngine
 				if (b.gameObject.active && (first == null || first(b)))
 					invoke(b, method(b.GetType(), name), null);
 		}
-		internal static MethodInfo method(Type t, string name) => methods.TryGetValue((t, name), out var m) ? m
-			: methods[(t, name)] = t.GetMethod(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+		internal static MethodInfo method(Type t, string name) => t.GetMethod(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
 		static void invoke(MonoBehaviour b, MethodInfo m, object[] args)
 		{
 			try { m?.Invoke(b, args); }
@@ -160,7 +152,7 @@ namespace UnityEngine
 	public static class GUILayout
 	{
 		static Rect area;
-		static Rect next() => new Rect(area.x, (area.y += 25) - 25, area.width, 25);
+		static Rect next() => new(area.x, (area.y += 25) - 25, area.width, 25);
 		public static void BeginArea(Rect screenRect) => area = screenRect;
 		public static void EndArea() { }
 		public static void BeginVertical(string style) { }
@@ -214,61 +206,51 @@ namespace UnityEngine
 	{
 		public float x, y, z;
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public static Vector3 zero => new Vector3(0, 0, 0);
-		public static Vector3 up => new Vector3(0, 1, 0);
+		public static Vector3 zero => new(0, 0, 0);
+		public static Vector3 up => new(0, 1, 0);
 		public float this[int i] => i == 0 ? x : i == 1 ? y : z;
 		public float magnitude => (float)Math.Sqrt(dot(this, this));
 		public Vector3 normalized => magnitude > 0 ? this / magnitude : zero;
-		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
+		public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => a + -b;
 		public static Vector3 operator -(Vector3 a) => a * -1;
-		public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
+		public static Vector3 operator *(Vector3 a, float d) => new(a.x * d, a.y * d, a.z * d);
 		public static Vector3 operator /(Vector3 a, float d) => a * (1 / d);
 		public static float Angle(Vector3 from, Vector3 to) => Quaternion.degrees(Math.Acos(Math.Clamp(dot(from, to) / (from.magnitude * to.magnitude), -1, 1)));
 		internal static float dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
-		internal static Vector3 cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 	}
 
+	// rotations by System.Numerics
 	public struct Quaternion
 	{
-		public float x, y, z, w;
-		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-		public static Quaternion identity => new Quaternion(0, 0, 0, 1);
-		internal Quaternion inverse => new Quaternion(-x, -y, -z, w);
-		public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
-			a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-			a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
-			a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
-			a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-		public static Vector3 operator *(Quaternion q, Vector3 v)
+		internal N.Quaternion q;
+		Quaternion(N.Quaternion q) { this.q = q; }
+		public static Quaternion identity => new(N.Quaternion.Identity);
+		internal Quaternion inverse => new(N.Quaternion.Inverse(q));
+		public static Quaternion operator *(Quaternion a, Quaternion b) => new(a.q * b.q);
+		public static Vector3 operator *(Quaternion a, Vector3 v)
 		{
-			var u = new Vector3(q.x, q.y, q.z);
-			var t = Vector3.cross(u, v) * 2;
-			return v + t * q.w + Vector3.cross(u, t);
-		}
-		static Quaternion axis(double degrees, float x, float y, float z)
-		{
-			var s = (float)Math.Sin(degrees * Math.PI / 360);
-			return new Quaternion(x * s, y * s, z * s, (float)Math.Cos(degrees * Math.PI / 360));
+			var r = N.Vector3.Transform(new N.Vector3(v.x, v.y, v.z), a.q);
+			return new(r.X, r.Y, r.Z);
 		}
 		// Unity's order: z, then x, then y
-		public static Quaternion Euler(float x, float y, float z) => axis(y, 0, 1, 0) * axis(x, 1, 0, 0) * axis(z, 0, 0, 1);
-		public Vector3 eulerAngles => new Vector3(degrees(Math.Asin(Math.Clamp(2 * (w * x - y * z), -1, 1))),
-			degrees(Math.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y))), degrees(Math.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z))));
-		internal static float degrees(double radians) => (float)((radians * 180 / Math.PI + 360) % 360);
+		public static Quaternion Euler(float x, float y, float z) => new(N.Quaternion.CreateFromYawPitchRoll(y * rad, x * rad, z * rad));
+		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => new(N.Quaternion.Slerp(a.q, b.q, Math.Clamp(t, 0, 1)));
+		public Vector3 eulerAngles
+		{
+			get
+			{
+				var (x, y, z, w) = (q.X, q.Y, q.Z, q.W);
+				return new(degrees(Math.Asin(Math.Clamp(2 * (w * x - y * z), -1, 1))),
+					degrees(Math.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y))), degrees(Math.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z))));
+			}
+		}
+		const float rad = (float)Math.PI / 180;
+		internal static float degrees(double radians) => (float)((radians / rad + 360) % 360);
 		public static Quaternion LookRotation(Vector3 forward)
 		{
 			var f = forward.normalized;
 			return Euler(-degrees(Math.Asin(f.y)), degrees(Math.Atan2(f.x, f.z)), 0);
-		}
-		// a normalized lerp, the shorter way
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-		{
-			t = Math.Clamp(t, 0, 1);
-			var s = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w < 0 ? -t : t;
-			var q = new Quaternion(a.x * (1 - t) + b.x * s, a.y * (1 - t) + b.y * s, a.z * (1 - t) + b.z * s, a.w * (1 - t) + b.w * s);
-			var n = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
-			return new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
 		}
 	}
 

@@ -21,14 +21,15 @@ namespace UnityEngine
 			g.transform.rotation = rotation;
 			return g;
 		}
-		public static void Destroy(Object obj, float t = 0f) => Host.doomed.Add(((GameObject)obj, Time.time + t));
+		// gone at the frame's end, or t seconds later
+		public static void Destroy(Object obj, float t = 0f) => ((GameObject)obj).doomed = Time.time + t;
 	}
 
 	public sealed class GameObject : Object
 	{
 		public string name, tag = "Untagged";
 		internal List<Component> components = new();
-		internal bool destroyed;
+		internal float doomed = float.MaxValue;
 		public bool activeSelf { get; private set; } = true;
 		public GameObject(string name)
 		{
@@ -39,7 +40,7 @@ namespace UnityEngine
 		public Transform transform => (Transform)components[0];
 		public AudioSource audio => GetComponent<AudioSource>();
 		public ParticleEmitter particleEmitter => GetComponent<ParticleEmitter>();
-		internal bool active => activeSelf && !destroyed && (transform.parent == null || transform.parent.gameObject.active);
+		internal bool active => activeSelf && doomed >= Time.time && (transform.parent == null || transform.parent.gameObject.active);
 		public void SetActive(bool value) => activeSelf = value;
 		public T AddComponent<T>() where T : Component, new() { var c = new T { gameObject = this }; components.Add(c); return c; }
 		public T GetComponent<T>() where T : Component => components.OfType<T>().FirstOrDefault();
@@ -54,17 +55,11 @@ namespace UnityEngine
 		public Transform transform => gameObject.transform;
 		public Rigidbody rigidbody => GetComponent<Rigidbody>();
 		public AudioSource audio => GetComponent<AudioSource>();
-		public ParticleEmitter particleEmitter => GetComponent<ParticleEmitter>();
 		public string tag => gameObject.tag;
 		public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
 		internal Component clone(GameObject g) { var c = (Component)MemberwiseClone(); c.gameObject = g; return c; }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			var chain = new List<GameObject>();
-			for (var t = transform; t != null; t = t.parent)
-				chain.Add(t.gameObject);
-			Host.send(chain, methodName, value, options);
-		}
+		IEnumerable<GameObject> upwards() { for (var t = transform; t != null; t = t.parent) yield return t.gameObject; }
+		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) => Host.send(upwards(), methodName, value, options);
 	}
 
 	public class MonoBehaviour : Component
@@ -74,11 +69,7 @@ namespace UnityEngine
 		public void StartCoroutine(string methodName) => StartCoroutine((IEnumerator)Host.method(GetType(), methodName).Invoke(this, null));
 	}
 
-	public class WaitForSeconds
-	{
-		internal float seconds;
-		public WaitForSeconds(float seconds) { this.seconds = seconds; }
-	}
+	public class WaitForSeconds { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
 
 	public class Transform : Component
 	{
@@ -123,7 +114,6 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public float mass = 1, drag;
-		public bool useGravity = true;
 		public Vector3 velocity, force, torque;
 		public RigidbodyConstraints constraints;
 		List<BoxCollider> contacts = new();
@@ -133,7 +123,7 @@ namespace UnityEngine
 
 		internal void step()
 		{
-			velocity += (force / mass + (useGravity ? Physics.gravity : Vector3.zero)) * Time.deltaTime;
+			velocity += (force / mass + Physics.gravity) * Time.deltaTime;
 			velocity *= Math.Max(0, 1 - Time.deltaTime * drag);
 			force = Vector3.zero;
 			bool frozen(RigidbodyConstraints c) => (constraints & c) != 0;
@@ -154,8 +144,7 @@ namespace UnityEngine
 				contacts.Add(hit);
 				collide(box, hit, "OnCollisionEnter");
 			}
-			if (hit != null)
-				velocity = Vector3.zero;
+			velocity = hit == null ? velocity : Vector3.zero;
 			foreach (var c in contacts.ToList())
 				if (!c.gameObject.active || !box.overlaps(c, transform.position, 0.01f))
 				{
@@ -180,22 +169,9 @@ namespace UnityEngine
 		internal BoxCollider hit(Vector3 at) => Physics.boxes().FirstOrDefault(o => o != this && overlaps(o, at, 0));
 	}
 
-	public class Collision
-	{
-		public Collider collider;
-		public GameObject gameObject;
-		public Vector3 relativeVelocity;
-		public ContactPoint[] contacts;
-	}
-
+	public class Collision { public Collider collider; public GameObject gameObject; public Vector3 relativeVelocity; public ContactPoint[] contacts; }
 	public struct ContactPoint { public Vector3 point, normal; }
-
-	public struct RaycastHit
-	{
-		public float distance;
-		public Vector3 point, normal;
-		public Collider collider;
-	}
+	public struct RaycastHit { public float distance; public Vector3 point, normal; public Collider collider; }
 
 	public static class Physics
 	{

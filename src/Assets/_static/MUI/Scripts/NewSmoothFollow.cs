@@ -7,7 +7,6 @@ public class NewSmoothFollow : MonoBehaviour {
 	public float distance = 10.0f;
 	public float height = 5.0f;
 	public float damping = 3.0f;
-	public float restartDelay = 5.0f;	// the helicopter is destroyed 4.5 s after a crash
 	
 	// MUI to hide after a crash
 	public GameObject MUIPanel = null;
@@ -28,12 +27,13 @@ public class NewSmoothFollow : MonoBehaviour {
 		transform.rotation = Quaternion.LookRotation(target.position - transform.position);
 	}
 	
+	// after a crash: once the helicopter is gone (4.5 s)
 	void restartLevel () {
 		StartCoroutine(reloadLevel());
 	}
 	
 	IEnumerator reloadLevel () {
-		yield return new WaitForSeconds(restartDelay);
+		yield return new WaitForSeconds(5.0f);
 		Application.LoadLevel(Application.loadedLevel);
 	}
 }

@@ -2,16 +2,15 @@ using UnityEngine;
 
 // one touch button of the mobile user interface (MUI)
 public class getMUIEvents : MonoBehaviour {
-	// hooks read by BBHelicopterScript, held while the button is touched
+	// hooks read by BBHelicopterScript while touched
 	[HideInInspector] public float isOVER_moveForward_button_NOF = 0.0f;
 	[HideInInspector] public float isOVER_moveBack_button_NOF = 0.0f;
 	[HideInInspector] public float isOVER_moveRight_button_NOF = 0.0f;
 	[HideInInspector] public float isOVER_moveLeft_button_NOF = 0.0f;
 	
-	// tilt factor of the device (set by BBCommandInfo's slider)
 	public float accelerationDeviceInclinationVerticalFactor = 1.0f;
 	
-	// AUTOMATIC ADD - function started on the target when touched (MUI_Shoot, MUI_keepQuote, MUI_changeCamera)
+	// AUTOMATIC ADD - started on the target when touched
 	public GameObject target;
 	public string functionName = "";
 	

@@ -32,7 +32,8 @@ public class BBCommandInfo : MonoBehaviour {
 	}
 	
 	void  Update (){
-		
+		if(Input.GetKeyDown("k"))
+			hideGUI = !hideGUI;
 	}
 	void OnGUI () {
 		if (GUI.Button( new Rect(10,Screen.height-35,150,25), "Restart")){

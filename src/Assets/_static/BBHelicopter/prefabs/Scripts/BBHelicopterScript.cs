@@ -178,6 +178,15 @@ public class BBHelicopterScript : MonoBehaviour {
 		
 		if (Input.GetKey ("escape"))
 			Application.Quit();
+		if (Input.GetKeyDown ("z"))
+			MUI_keepQuote();
+		if (Input.GetKeyDown ("l"))
+			stopEngine = !stopEngine;
+		if (Input.GetKeyDown ("h"))
+		{
+			showCameraUnderView = !showCameraUnderView;
+			cameraUnderView.SetActive(showCameraUnderView);
+		}
 		
 		//		 usato per l'altezza singola dell'elicottero
 		RaycastHit hit;
@@ -284,7 +293,7 @@ public class BBHelicopterScript : MonoBehaviour {
 		
 		if(keepLastY && aerodynamicForce < 0.52f)
 		{
-			keepLastY = false;
+			MUI_keepQuote();
 		}
 		
 		if(!is2DGame)

@@ -71,6 +71,54 @@ public class JobTests
 	}
 
 	[Fact]
+	public void DirectionKeysGoIntoTorqueAndTailRotor()
+	{
+		Host.Press("up");
+		Host.Press("right");
+		Host.Press("d");
+		run(2);
+		Assert.Equal((1f, 1f, 1f), (fly.v, fly.h_2, fly.h));
+		var torque = fly.rigidbody.torque;
+		Assert.True(torque.x > 0 && torque.z < 0);
+		key("d");
+		Assert.True(fly.rigidbody.torque.y < torque.y);
+	}
+
+	[Fact]
+	public void AltitudeAndAlarmBand()
+	{
+		var alarm = find("_alarm").audio;
+		run(10);
+		Assert.Equal(0.1f, fly.altitude, 3);
+		drop(11, 0, 1);
+		Assert.Equal(10, fly.altitude, 0);
+		Assert.False(alarm.isPlaying);
+		drop(2.5f, 0, 1);
+		Assert.True(alarm.isPlaying);
+	}
+
+	[Fact]
+	public void FuelBurnsAlertsAndStopsTheEngine()
+	{
+		run(500);
+		fly.fuel -= 90;
+		run(1);
+		Assert.StartsWith("FUEL Alert: 9.8", info);
+		Assert.True(find("_alarm").audio.isPlaying);
+		var power = fly.aerodynamicForce;
+		fly.fuel = 0;
+		run(50);
+		Assert.True(fly.aerodynamicForce < power - 0.04f);
+	}
+
+	[Fact]
+	public void CeilingPutsTheHelicopterBack()
+	{
+		drop(201, 0, 1);
+		Assert.Equal(180, height);
+	}
+
+	[Fact]
 	public void KeepAltitudeFreezesAndLetsGo()
 	{
 		takeOff();
@@ -115,6 +163,78 @@ public class JobTests
 	}
 
 	[Fact]
+	public void CamerasCycleAndAimOnTheFourth()
+	{
+		key("c");
+		Assert.Null(find("SharedCameraFollow"));
+		touch("MUI_changeCamera");
+		key("c");
+		Assert.NotNull(find("Camera_AIM"));
+		Assert.Contains(Host.Drawn, d => d.kind == "Texture");
+		key("c");
+		Assert.NotNull(find("SharedCameraFollow"));
+		Assert.DoesNotContain(Host.Drawn, d => d.kind == "Texture");
+	}
+
+	[Fact]
+	public void FollowCameraFollowsSmoothly()
+	{
+		var cam = find("SharedCameraFollow").transform;
+		var start = cam.position;
+		run(1);
+		Assert.InRange((cam.position - start).magnitude, 0.01f, 0.5f);
+		takeOff();
+		run(500);
+		Assert.InRange((cam.position - heli.transform.position - new Vector3(0, 5, -10)).magnitude, 0, 0.5f);
+		Assert.InRange(Vector3.Angle(cam.forward, heli.transform.position - cam.position), 0, 1);
+	}
+
+	[Fact]
+	public void MissilesOneAtATimeOnlyWhenFlying()
+	{
+		key("space");
+		takeOff();
+		key("space");
+		Assert.Null(find("missile(Clone)"));
+		touch("MUI_Shoot");
+		touch("MUI_Shoot", false);
+		run(20);
+		Assert.Single(Host.Log, "PlayOneShot helicopter");
+		Assert.Contains(find("missile(Clone)").transform.position.x, new[] { -1f, 0f, 1f });
+		touch("MUI_Shoot");
+		run(21);
+		Assert.Equal(2, Host.Log.Count(l => l == "PlayOneShot helicopter"));
+	}
+
+	[Fact]
+	public void MachineGunHitsAndDestroysTheDestructible()
+	{
+		var damage = find("target").AddComponent<Damage>();
+		takeOff();
+		Host.Press("b");
+		run(1);
+		Assert.True(find("gun_Emitter").particleEmitter.emit);
+		Assert.Contains("Play gun_Emitter", Host.Log);
+		Assert.Equal(5, damage.taken);
+		foreach (var name in new[] { "impact(Clone)", "smoke(Clone)", "bigExplosion(Clone)" })
+			Assert.NotNull(find(name));
+		Assert.Null(find("target"));
+	}
+
+	[Fact]
+	public void GunFiresAtItsDelayAndDestroysOnlyDestructibles()
+	{
+		takeOff();
+		var target = find("target");
+		target.tag = "Untagged";
+		var damage = target.AddComponent<Damage>();
+		touch("MUI_Shoot");
+		run(50);
+		Assert.Equal(45, damage.taken);
+		Assert.NotNull(find("target"));
+	}
+
+	[Fact]
 	public void TakeOffAndLandingAllowAndStopWeapons()
 	{
 		var damage = find("target").AddComponent<Damage>();
@@ -132,6 +252,85 @@ public class JobTests
 	}
 
 	[Fact]
+	public void CrashExplodesAndDestroysTheHelicopter()
+	{
+		key("c");
+		drop(4, 8, 30);
+		Assert.NotNull(find("explosion(Clone)"));
+		Assert.NotNull(find("explosionSound(Clone)"));
+		Assert.NotNull(find("SharedCameraFollow"));
+		Assert.Null(find("Camera_2"));
+		run(250);
+		Assert.Null(find("helicopter"));
+	}
+
+	[Fact]
+	public void SoftTouchOrMissileDoesNotCrash()
+	{
+		run(10);
+		find("platform").tag = "missile";
+		drop(4, 8, 300);
+		Assert.Null(find("explosion(Clone)"));
+		Assert.NotNull(find("helicopter"));
+	}
+
+	[Fact]
+	public void AfterCrashMuiHidesCameraResetsAndLevelReloads()
+	{
+		var cam = find("SharedCameraFollow").transform;
+		var start = cam.position;
+		drop(4, 8, 70);
+		Assert.Null(find("MUICompleto"));
+		Assert.Equal(start, cam.position);
+		Assert.DoesNotContain("LoadLevel 0", Host.Log);
+		run(200);
+		Assert.Contains("LoadLevel 0", Host.Log);
+	}
+
+	[Fact]
+	public void MobileButtonsDrivePowerAndSideways()
+	{
+		scene("Android");
+		run(500);
+		Host.Press("w");
+		touch("MUI_MoveForwardNOF");
+		touch("MUI_MoveRight");
+		run(300);
+		Assert.Equal((0.25f, 1 / 3f, "Flying : True"), (fly.v_2, fly.h_2, info));
+		touch("MUI_MoveForwardNOF", false);
+		touch("MUI_MoveRight", false);
+		touch("MUI_MoveBack");
+		touch("MUI_MoveLeftNOF");
+		run(1);
+		Assert.Equal((-0.25f, -1 / 3f), (fly.v_2, fly.h_2));
+		scene();
+		fly.useMUIonEditor = true;
+		touch("MUI_MoveForwardNOF");
+		run(1);
+		Assert.Equal(0.25f, fly.v_2);
+	}
+
+	[Fact]
+	public void MobilePlatformIgnoresMovesUntilFlyingAndHidesTheCommandList()
+	{
+		scene("IPhonePlayer");
+		fly.v = fly.h = 1;
+		run(1);
+		Assert.Equal((0f, 0f), (fly.v, fly.h));
+		key("k");
+		click("Show Command List");
+		Assert.False(drawn("KEY - W - Power UP"));
+	}
+
+	[Fact]
+	public void RestartButtonReloadsTheLevel()
+	{
+		run(1);
+		click("Restart");
+		Assert.Contains("LoadLevel 0", Host.Log);
+	}
+
+	[Fact]
 	public void MenuSetsQualityTogglesMobileShowsCommandsAndGoesToMainMenu()
 	{
 		run(1);
@@ -145,5 +344,49 @@ public class JobTests
 		Assert.True(drawn("KEY - W - Power UP"));
 		click("Main Menu");
 		Assert.Contains("LoadLevel startScene", Host.Log);
+	}
+
+	[Fact]
+	public void TiltSliderSetsTheFactor()
+	{
+		scene("tilt");
+		run(1);
+		click("1");
+		Assert.True(drawn("tilt factor value : 1.25"));
+		Assert.Equal(1.25f, find("MUI_MoveForward").GetComponent<getMUIEvents>().accelerationDeviceInclinationVerticalFactor);
+	}
+
+	[Fact]
+	public void JTakesNumberedScreenshots()
+	{
+		key("j");
+		key("j");
+		Assert.Equal("CaptureScreenshot Screenshot_level_1_1.png", Host.Log.Last());
+	}
+
+	[Fact]
+	public void EscapeQuits()
+	{
+		key("escape");
+		Assert.Contains("Quit", Host.Log);
+	}
+
+	[Fact]
+	public void TheTwoDGame()
+	{
+		scene("2d");
+		Host.Press("right");
+		Host.Press("d");
+		key("c");
+		Assert.Equal((0f, 0f), (fly.h_2, fly.h));
+		Assert.Null(find("Camera_2"));
+		takeOff();
+		key("z");
+		Assert.Equal(RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezePositionY, fly.rigidbody.constraints);
+		key("z");
+		drop(51, 0, 1);
+		Assert.Equal(50, height);
+		drop(4, 8, 300);
+		Assert.Contains("LoadLevel 0", Host.Log);
 	}
 }

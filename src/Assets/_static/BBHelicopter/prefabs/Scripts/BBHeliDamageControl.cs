@@ -3,14 +3,14 @@ using UnityEngine;
 public class BBHeliDamageControl : MonoBehaviour
 {
 
-	bool desroying;
+	bool destroying;
 	public GameObject selfExplosion;
 	public GameObject explSound;
 	public float collisionFactor = 1.0f;
 
 	void Start ()
 	{
-		desroying = false;
+		destroying = false;
 		
 	}
 	
@@ -25,14 +25,14 @@ public class BBHeliDamageControl : MonoBehaviour
 		}
 		else
 		{
-			if (desroying)
+			if (destroying)
 				return;
 			
 			Debug.Log ("collision : "+ collision.relativeVelocity.magnitude);
 			if (collision.relativeVelocity.magnitude > collisionFactor)
 			{
 				
-				desroying = true;
+				destroying = true;
 				this.gameObject.SendMessage("changeCameraBeforeDIE",  SendMessageOptions.DontRequireReceiver);
 				
 	

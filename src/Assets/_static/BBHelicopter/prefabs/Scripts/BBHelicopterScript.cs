@@ -51,11 +51,11 @@ public class BBHelicopterScript : MonoBehaviour {
 	
 	// Non Faccio moveRight e moveLeft ma mi riferisco direttamente 
 	private getMUIEvents _MUIEv_isOVER_moveRight_button_NOF;
-	private getMUIEvents _MUIEv_isOVER_isOVER_moveLeft_button_NOF;
+	private getMUIEvents _MUIEv_isOVER_moveLeft_button_NOF;
 	
 	// Faccio forward e moveBack
-	private getMUIEvents _MUIEv_isOVER_isOVER_moveForward_button_NOF;
-	private getMUIEvents _MUIEv_isOVER_isOVER_moveBack_button_NOF;
+	private getMUIEvents _MUIEv_isOVER_moveForward_button_NOF;
+	private getMUIEvents _MUIEv_isOVER_moveBack_button_NOF;
 	
 	private bool keepLastY = false;
 	
@@ -79,9 +79,9 @@ public class BBHelicopterScript : MonoBehaviour {
 	void Start ()
 	{
 		hideDashBoard = true;
-		_MUIEv_isOVER_isOVER_moveBack_button_NOF = GameObject.Find("MUI_MoveBack").GetComponent<getMUIEvents>();
-		_MUIEv_isOVER_isOVER_moveForward_button_NOF = GameObject.Find("MUI_MoveForwardNOF").GetComponent<getMUIEvents>();
-		_MUIEv_isOVER_isOVER_moveLeft_button_NOF = GameObject.Find("MUI_MoveLeftNOF").GetComponent<getMUIEvents>();
+		_MUIEv_isOVER_moveBack_button_NOF = GameObject.Find("MUI_MoveBack").GetComponent<getMUIEvents>();
+		_MUIEv_isOVER_moveForward_button_NOF = GameObject.Find("MUI_MoveForwardNOF").GetComponent<getMUIEvents>();
+		_MUIEv_isOVER_moveLeft_button_NOF = GameObject.Find("MUI_MoveLeftNOF").GetComponent<getMUIEvents>();
 		_MUIEv_isOVER_moveRight_button_NOF = GameObject.Find("MUI_MoveRight").GetComponent<getMUIEvents>();
 		stopEngine = atStartEngineIsStoped;
 		cameraUnderView = GameObject.Find("Camera_below");
@@ -124,7 +124,7 @@ public class BBHelicopterScript : MonoBehaviour {
 		{
 			if(!_isFlying)
 				v = 0.0f;
-			h_2 = (_MUIEv_isOVER_moveRight_button_NOF.isOVER_moveRight_button_NOF + _MUIEv_isOVER_isOVER_moveLeft_button_NOF.isOVER_moveLeft_button_NOF)/3.0f;
+			h_2 = (_MUIEv_isOVER_moveRight_button_NOF.isOVER_moveRight_button_NOF + _MUIEv_isOVER_moveLeft_button_NOF.isOVER_moveLeft_button_NOF)/3.0f;
 		}
 		else
 		{
@@ -237,7 +237,7 @@ public class BBHelicopterScript : MonoBehaviour {
 		if(useMUI)
 		{
 			if(!stopEngine)
-				v_2 = (_MUIEv_isOVER_isOVER_moveForward_button_NOF.isOVER_moveForward_button_NOF + _MUIEv_isOVER_isOVER_moveBack_button_NOF.isOVER_moveBack_button_NOF)/powerFactor;
+				v_2 = (_MUIEv_isOVER_moveForward_button_NOF.isOVER_moveForward_button_NOF + _MUIEv_isOVER_moveBack_button_NOF.isOVER_moveBack_button_NOF)/powerFactor;
 			else
 				v_2 = -1.0f;
 			

@@ -118,7 +118,7 @@ public class BBHelicopterScript : MonoBehaviour {
 	
 	void FixedUpdate ()
 	{
-		Vector3 mytempForce = Vector3.zero;
+		Vector3 torqueValue = Vector3.zero;
 		
 		if(useMUI)
 		{
@@ -135,17 +135,17 @@ public class BBHelicopterScript : MonoBehaviour {
    			}
 		}		
 		
-		Vector3 force = new Vector3 (v * forward_Rotor_Torque_Multiplier, 1, -h_2 * sideways_Rotor_Torque_Multiplier*_speed);
+		Vector3 controlTorque = new Vector3 (v * forward_Rotor_Torque_Multiplier, 1, -h_2 * sideways_Rotor_Torque_Multiplier*_speed);
 		if (main_Rotor_Active)
 		{
-				mytempForce += force * max_Rotor_Force * rotor_Velocity; 
+				torqueValue += controlTorque * max_Rotor_Force * rotor_Velocity; 
 			rigidbody.AddRelativeForce (Vector3.up * max_Rotor_Force * rotor_Velocity);
 			if (Vector3.Angle (Vector3.up, transform.up) < 80)
 				transform.rotation =  Quaternion.Slerp (transform.rotation,Quaternion.Euler (0,transform.rotation.eulerAngles.y ,0 ),Time.deltaTime*rotor_Velocity*2);
 		}
 		if (tail_Rotor_Active)
-			mytempForce -= Vector3.up * max_tail_Rotor_Force * tail_Rotor_Velocity;
-		rigidbody.AddRelativeTorque (mytempForce);
+			torqueValue -= Vector3.up * max_tail_Rotor_Force * tail_Rotor_Velocity;
+		rigidbody.AddRelativeTorque (torqueValue);
 	}
 	
 	// AUTOMATIC ADD - a new function that can be started from mobile commands (MUI)

@@ -16,16 +16,16 @@ public class BBHeliMissileLauncer : MonoBehaviour {
 	void MUI_Shoot ()
 	{
 		if(canShoot && isLaucherActive && !missileFired)
-			StartCoroutine (GunFire ());
+			StartCoroutine (MissileFire ());
 	}
 	
 	void Update () {
 		if(Input.GetKeyDown("space") && canShoot && isLaucherActive && !missileFired)
-			StartCoroutine (GunFire ());
+			StartCoroutine (MissileFire ());
 		
 	}
 	
-	IEnumerator  GunFire ()
+	IEnumerator  MissileFire ()
 	{
 		missileFired = true;
 		
